@@ -1,0 +1,8 @@
+using System.Runtime.CompilerServices;
+
+namespace SCalc.Class
+{
+    internal class OverheadProcessing
+    {
+    }
+}
