@@ -2793,7 +2793,7 @@ namespace SCalc
                         number1 = Convert.ToDecimal(number1) * (Convert.ToDecimal(Math.Pow(Convert.ToDouble(10), Convert.ToDouble(num))));
                         if (method == "0")
                         {
-                            number1 = Math.Round(Convert.ToDecimal(number1), 1, MidpointRounding.ToEven);
+                            number1 = Math.Round(Convert.ToDecimal(number1), 0, MidpointRounding.ToEven);
                         }
                         else if (method == "1")
                         {
@@ -2823,11 +2823,11 @@ namespace SCalc
                     }
 
                     //計算履歴に保存
-                    HistoryModel insertHistoryModel = new HistoryModel();
-                    insertHistoryModel.Formula = formulaText.Text;
-                    insertHistoryModel.Answer = answerText.Text;
-                    HistoryLogic historyLogic = new HistoryLogic();
-                    historyLogic.ImportHistory(insertHistoryModel);
+                    HistoryModel insertHistoryModel1 = new HistoryModel();
+                    insertHistoryModel1.Formula = formulaText.Text;
+                    insertHistoryModel1.Answer = answerText.Text;
+                    HistoryLogic historyLogic1 = new HistoryLogic();
+                    historyLogic1.ImportHistory(insertHistoryModel1);
                     ReloadHistoryGrid();
                 }
                 catch (Exception ex)

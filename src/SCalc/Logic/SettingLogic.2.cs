@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace SCalc.Logic
 {
-    class SettingLogic
+    public partial class SettingLogic
     {
         /// <summary>
         /// Update UserName on setting

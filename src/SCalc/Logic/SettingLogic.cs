@@ -2,60 +2,29 @@ using SCalc.Model;
 
 namespace SCalc.Logic
 {
-    public class SettingLogic
+    public partial class SettingLogic
     {
         private SettingModel setting = new SettingModel();
-        public string GetLanguage()
-        {
-            string language;
-            language = setting.GetSettingValue("languageValue");
-            return language;
-        }
 
         public void SettingLang(string str)
         {
-            setting.SetLanguageValue(str);
+            UpdateLanguage(str);
         }
 
-        public string GetUserName()
-        {
-            string name;
-            name = setting.GetSettingValue("userName");
-            return name;
-        }
         public void InsertUserName(string str)
         {
-            setting.SetUserName(str);
-        }
-        public string GetRoundingMethod()
-        {
-
-            string name;
-            name = setting.GetSettingValue("rounding_method");
-            return name;
-        }
-
-        public string GetNumOfRoundDigits()
-        {
-            string name;
-            name = setting.GetSettingValue("rounding_digit");
-            return name;
+            UpdateUserName(str);
         }
         public void InsertRoundSettings(string str1, string str2)
         {
-            setting.SettingRoundValue(str1, str2);
+            UpdateRoundingMethod(str1);
+            UpdateNumOfRoundDigits(str2);
 
         }
 
-        public string getDigitCount()
-        {
-            string strBuffer;
-            strBuffer = setting.GetSettingValue("digits_of_random_number");
-            return strBuffer;
-        }
         public void SettingDigitsOfRandomNumber(string str)
         {
-            setting.SetDigitsOfRandomNumber(str);
+            updateDigitCount(str);
         }
         public string GetWindowExpansion()
         {
