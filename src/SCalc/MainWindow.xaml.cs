@@ -204,6 +204,9 @@ namespace SCalc
             //関数
             calcItems.Add("log");
             calcItems.Add("ln");
+            calcItems.Add("arcsin");
+            calcItems.Add("arccos");
+            calcItems.Add("arctan");
             calcItems.Add("sin");
             calcItems.Add("cos");
             calcItems.Add("tan");
@@ -255,7 +258,7 @@ namespace SCalc
         //丸め設定画面を閉じたときイベント
         private void RoundMethodSettingWindow_Close(object? sender, EventArgs e)
         {
-            if (((RoundMethodSettingWindow)sender).closing == false)
+            if (((RoundMethodSettingWindow)sender).closing == true || ((RoundMethodSettingWindow)sender).closingForMainwindow == true)
             {
                 Show();
             }
@@ -2376,6 +2379,33 @@ namespace SCalc
             {
                 // tan を挿入
                 InsertTextAtCursor("tan()");
+
+                // カーソル位置を１個左にずらす
+                int caretIndex = formulaText.CaretIndex;
+                formulaText.CaretIndex = caretIndex - 1;
+            }
+            else if (insertKey == "A")
+            {
+                // arcsin を挿入
+                InsertTextAtCursor("arcsin()");
+
+                // カーソル位置を１個左にずらす
+                int caretIndex = formulaText.CaretIndex;
+                formulaText.CaretIndex = caretIndex - 1;
+            }
+            else if (insertKey == "S")
+            {
+                // arccos を挿入
+                InsertTextAtCursor("arccos()");
+
+                // カーソル位置を１個左にずらす
+                int caretIndex = formulaText.CaretIndex;
+                formulaText.CaretIndex = caretIndex - 1;
+            }
+            else if (insertKey == "D")
+            {
+                // arctan を挿入
+                InsertTextAtCursor("arctan()");
 
                 // カーソル位置を１個左にずらす
                 int caretIndex = formulaText.CaretIndex;

@@ -21,7 +21,7 @@ namespace xFunc.Maths
         public object Execute(ExpressionParameters parameters)
         {
             Complex value = evaluate(parameters);
-            return value.Imaginary == 0 ? value.Real : value;
+            return value.Imaginary == 0 ? (object)value.Real : value;
         }
     }
 
