@@ -117,6 +117,21 @@ namespace SCalc.UnitTest
                 custom.Select(c => (c.No, c.FormulaName, c.Formula, c.Explanation)));
             Assert.Equal(("", "bob"), (custom[0].UpdateUser, custom[1].UpdateUser));
         }
+
+        [Fact]
+        public void ImportFromFile_CustomFormulaKeepsItsCreatorAndTakesTheNextNumber()
+        {
+            var logic = new CustomLogic();
+            logic.InsertCustomFormula("area", "π*【r】^(2)", "circle", "alice");
+
+            // As TsvImportWindow passes a row of an exported file.
+            logic.AddCustomFormula("volume", "【a】^(3)", "cube", "bob", new DateTime(2024, 1, 2, 3, 4, 5).ToString(), "alice", DateTime.Now.ToString());
+
+            var imported = logic.GetCustom()[1];
+            Assert.Equal((2L, "volume", "【a】^(3)", "cube", "bob", "alice"),
+                (imported.No, imported.FormulaName, imported.Formula, imported.Explanation, imported.CreateUser, imported.UpdateUser));
+            Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), imported.CreateDateTime);
+        }
     }
 
     public class SearchHistoryLogicTests : ShippedDatabase
