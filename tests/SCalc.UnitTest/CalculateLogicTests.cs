@@ -34,6 +34,13 @@ namespace SCalc.UnitTest
             Assert.Equal(expected, calculateLogic.TransformExpression(formula));
         }
 
+        [Fact]
+        public void TransformExpression_ThrowsOnTextItCannotParse()
+        {
+            // MainWindow catches the exception and shows its message.
+            Assert.Throws<FormatException>(() => calculateLogic.TransformExpression("1+*2"));
+        }
+
         [Theory]
         [InlineData("sin(30°)", 0.5)]
         [InlineData("arcsin(0.5)", 0.5235987755982989)]
