@@ -222,6 +222,7 @@ namespace SCalc
             calcItems.Add(",");
             //定数
             calcItems.Add("π");
+            calcItems.Add("{i}");
             calcItems.Add("i");
             calcItems.Add("e");
             //その他
@@ -333,7 +334,7 @@ namespace SCalc
         {
             int caretIndex = formulaText.SelectionStart;
             caretIndex = caretIndex - 1;
-            if (caretIndex > 0)
+            if (caretIndex >= 0)
             {
                 formulaText.SelectionStart = caretIndex;
             }
@@ -362,11 +363,11 @@ namespace SCalc
 
                 //式の最後の文字の検証
                 string lastString = "";
-                lastString = formulaText.Text[formulaText.Text.Length - 1].ToString();
+                lastString = formulaText.Text.Length > 0 ? formulaText.Text[formulaText.Text.Length - 1].ToString() : "";
                 int i;
-                if (Int32.TryParse(lastString, out i) == false)
+                if (lastString != "" && Int32.TryParse(lastString, out i) == false)
                 {
-                    if (lastString != ")" && lastString != "π" && lastString != "e" && lastString != "i" && lastString != "%" && lastString != "!" && lastString != "|" && lastString != "]")
+                    if (lastString != ")" && lastString != "π" && lastString != "e" && lastString != "i" && lastString != "%" && lastString != "!" && lastString != "|" && lastString != "]" && lastString != "}")
                     {
                         if (currentLanguage == "japanese")
                         {
@@ -570,7 +571,7 @@ namespace SCalc
                                 }
                                 else if (number2.ToString() == "-1i")
                                 {
-                                    result = "-i";
+                                    result = "-1i";
                                 }
                                 else
                                 {
@@ -1513,7 +1514,7 @@ namespace SCalc
                 }
             }
             constantLogic.DeleteConstant(dataContext.No, userName);
-            ReloadConstantGrid();
+            ConstantComboReload();
             ConstantGrid.CanUserDeleteRows = false;
 
         }
@@ -1893,7 +1894,7 @@ namespace SCalc
 
         private void Window_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            ReloadConstantGrid();
+            ConstantComboReload();
             ReloadCustomGrid();
         }
 
@@ -2526,11 +2527,11 @@ namespace SCalc
 
                     //式の最後の文字の検証
                     string lastString = "";
-                    lastString = formulaText.Text[formulaText.Text.Length - 1].ToString();
+                    lastString = formulaText.Text.Length > 0 ? formulaText.Text[formulaText.Text.Length - 1].ToString() : "";
                     int i;
-                    if (Int32.TryParse(lastString, out i) == false)
+                    if (lastString != "" && Int32.TryParse(lastString, out i) == false)
                     {
-                        if (lastString != ")" && lastString != "π" && lastString != "e" && lastString != "i" && lastString != "%" && lastString != "!" && lastString != "|" && lastString != "]")
+                        if (lastString != ")" && lastString != "π" && lastString != "e" && lastString != "i" && lastString != "%" && lastString != "!" && lastString != "|" && lastString != "]" && lastString != "}")
                         {
                             if (currentLanguage == "japanese")
                             {

@@ -1,6 +1,6 @@
 // Stand-in for the xFunc.Maths library, which no package registry here serves: only the members
 // that SCalc's CalculateLogic calls. Parses the text that CalculateLogic builds (numbers, + - * /,
-// unary signs, brackets, functions, parameters, ° on angles, 2i as 2*i) and evaluates it in
+// ^, unary signs, brackets, functions, parameters, ° on angles, 2i as 2*i) and evaluates it in
 // complex arithmetic, keeping real operands on the real Math functions where they are defined.
 using System.Globalization;
 using System.Numerics;
@@ -117,6 +117,13 @@ namespace xFunc.Maths
             {
                 var degrees = operand;
                 operand = p => degrees(p) * Math.PI / 180;
+            }
+            if (Accept('^'))
+            {
+                // Right-associative and tighter than * and /: 2^3^2 is 2^9, -2^2 is -4.
+                var power = operand;
+                var exponent = ParseUnary();
+                operand = p => Call(power(p), exponent(p), Math.Pow, Complex.Pow);
             }
             return operand;
         }

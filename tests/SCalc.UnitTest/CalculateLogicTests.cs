@@ -29,6 +29,8 @@ namespace SCalc.UnitTest
         [InlineData("50%", "0.5")]
         [InlineData("1/0", "∞")]
         [InlineData("3+2i", "<3; 2>")]
+        [InlineData("10^(log(100))", "100")]
+        [InlineData("2^(2^(2))", "16")]
         public void TransformExpression_EvaluatesKeypadFormula(string formula, string expected)
         {
             Assert.Equal(expected, calculateLogic.TransformExpression(formula));

@@ -100,7 +100,7 @@ namespace SCalc.Window
                     stringList.Add(str);
                 }
 
-                using (StreamWriter sw = new StreamWriter(fName, true))
+                using (StreamWriter sw = new StreamWriter(fName, false))
                 {
                     // The "custom" line is the tag TsvImportWindow checks to choose the custom
                     // formula grid. No header row follows, and each row already ends in its own CR
@@ -146,7 +146,7 @@ namespace SCalc.Window
                     stringList.Add(str);
                 }
 
-                using (StreamWriter sw = new StreamWriter(fName, true))
+                using (StreamWriter sw = new StreamWriter(fName, false))
                 {
                     // This tag makes TsvImportWindow show the constant grid and parse each row as
                     // five fields.
