@@ -2127,6 +2127,41 @@ namespace SCalc
             formulaText.Focus();
         }
 
+        private void ReloadConstantGrid()
+        {
+            //定数ゲットデータ整理
+            //定数グリッドに格納
+            ConstantLogic constantLogic = new ConstantLogic();
+            List<ConstantModel> resultConstant1 = new List<ConstantModel>();
+            resultConstant1 = constantLogic.GetConstant();
+            List<ConstantViewModel> resultConstant2 = new List<ConstantViewModel>();
+            if (resultConstant1.Count > 0)
+            {
+                for (int i = 0; i < resultConstant1.Count; i++)
+                {
+                    ConstantViewModel item = new ConstantViewModel();
+                    item.No = resultConstant1[i].No;
+                    item.ConstantName = resultConstant1[i].ConstantName;
+                    item.ConstantValue = resultConstant1[i].ConstantValue;
+                    item.CreateUser = resultConstant1[i].CreateUser;
+                    item.CreateDateTime = resultConstant1[i].CreateDateTime;
+                    item.UpdateUser = resultConstant1[i].UpdateUser;
+                    item.UpdateDateTime = resultConstant1[i].UpdateDateTime;
+                    resultConstant2.Add(item);
+                }
+            }
+            ConstantGrid.ItemsSource = resultConstant2;
+            // グリッドにフォーカスを設定
+            ConstantGrid.Focus();
+            if (ConstantGrid.Items.Count != 0)
+            {
+                ConstantGrid.ScrollIntoView(ConstantGrid.Items.GetItemAt(ConstantGrid.Items.Count - 1)); // 最後の行にスクロール
+
+            }
+            //式テキストボックスにフォーカス
+            formulaText.Focus();
+
+        }
         public void ReloadCustomGrid()
         {
             //カスタムゲットデータ整理
