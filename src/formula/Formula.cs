@@ -11,6 +11,7 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace formula {
@@ -300,6 +301,9 @@ namespace formula {
 			// スタックをクリアする
 			rpnValueStack.Clear();
 			
+			// A leading + or - of this formula is a sign, whatever the last one ended with.
+			lastRpnValue.type = TOKEN_ERROR;
+			
 			// 数式のトークナイズ(トークン切り出し)を開始する
 			formulaToken.SetFormula(str);
 			
@@ -310,7 +314,8 @@ namespace formula {
 				int tokenType;
 				string token = formulaToken.GetToken(out tokenType);
 
-				if (token.Length == 0) {
+				// An error token is empty too; only the end of the input leaves no error index.
+				if ((token.Length == 0) && (formulaToken.ErrorAtIndex < 0)) {
 					break;
 				}
 
@@ -322,10 +327,10 @@ namespace formula {
 				if (tokenType == NUMERIC_VALUE) {
 					double d;
 					try {
-						d = Convert.ToDouble(token);
+						d = Convert.ToDouble(token, CultureInfo.InvariantCulture);
 					}
 					catch {
-						d = 0.0d;
+						return double.NaN;
 					}
 					SetValue(d);
 					continue;

@@ -71,8 +71,9 @@ namespace formula
 		void OnClick(object sender, MouseEventArgs e) {
 			// The form's MouseClick fires only over its own surface, not over its child controls.
 			if (e.Button == MouseButtons.Right) {
-				AboutBox lAboutBox = new AboutBox();
-				lAboutBox.ShowDialog();
+				using (AboutBox lAboutBox = new AboutBox()) {
+					lAboutBox.ShowDialog();
+				}
 			}
 			return;
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using formula;
@@ -55,13 +56,13 @@ namespace formula.Tests
 		[Fact]
 		public void RightClick_OpensAboutBox()
 		{
-			AboutBox shown = null;
+			string shownTitle = null;
 			var timer = new Timer { Interval = 100 };
 			timer.Tick += (sender, e) => {
 				foreach (Form open in Application.OpenForms) {
 					if (open is AboutBox about && about.Visible) {
 						timer.Stop();
-						shown = about;
+						shownTitle = about.Controls.Find("labelTitle", true)[0].Text;
 						((Button)about.Controls.Find("buttonOK", true)[0]).PerformClick();
 						return;
 					}
@@ -73,8 +74,7 @@ namespace formula.Tests
 				.Invoke(form, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 10, 60, 0) });
 			timer.Dispose();
 
-			Assert.NotNull(shown);
-			Assert.Equal("Simple Calculator", shown.Controls.Find("labelTitle", true)[0].Text);
+			Assert.Equal("Simple Calculator", shownTitle);
 		}
 
 		[Theory]
@@ -106,9 +106,23 @@ namespace formula.Tests
 		[InlineData("1.2.3")]
 		[InlineData("2X")]
 		[InlineData("1+")]
+		[InlineData("(1+2)%")]
 		public void Calc_ShowsErrorForInvalidFormula(string formula)
 		{
 			Assert.Equal("ERROR", Calc(formula));
+		}
+
+		[Fact]
+		public void Calc_ReadsDotAsDecimalPointInAnyCulture()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try {
+				Assert.Equal("3", Calc("1.5*2"));
+			}
+			finally {
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 }
