@@ -489,7 +489,7 @@ namespace SCalc
                             return;
                         }
                     }
-                    else if (expression.Contains("<") == false && (Convert.ToDouble(expression) > 1E+15 || Convert.ToDouble(expression) < -1E+15))
+                    else if (expression.Contains("<") == false && expression.Contains("radian") == false && (Convert.ToDouble(expression) > 1E+15 || Convert.ToDouble(expression) < -1E+15))
                     {
                         answerText.Text = expression;
                         //計算履歴に保存
@@ -2642,7 +2642,7 @@ namespace SCalc
                                 return;
                             }
                         }
-                        else if (expression.Contains("<") == false && (Convert.ToDouble(expression) > 1E+15 || Convert.ToDouble(expression) < -1E+15))
+                        else if (expression.Contains("<") == false && expression.Contains("radian") == false && (Convert.ToDouble(expression) > 1E+15 || Convert.ToDouble(expression) < -1E+15))
                         {
                             answerText.Text = expression;
                             //計算履歴に保存

@@ -27,6 +27,7 @@ namespace SCalc.UnitTest
         [InlineData("5!", "120")]
         [InlineData("C(5,2)", "10")]
         [InlineData("50%", "0.5")]
+        [InlineData("(50)%", "0.5")]
         [InlineData("1/0", "∞")]
         [InlineData("3+2i", "<3; 2>")]
         [InlineData("10^(log(100))", "100")]

@@ -86,13 +86,13 @@ namespace SCalc.UnitTest
             var logic = new ConstantLogic();
 
             Assert.True(logic.InsertConstant("c", "299792458", "alice"));
-            logic.AddConstant("g", "9.80665", "bob", new DateTime(2024, 1, 2, 3, 4, 5).ToString(), "alice", DateTime.Now.ToString());
+            logic.AddConstant("g", "9.80665", "bob", new DateTime(2024, 1, 2, 3, 4, 5).ToString(), "alice", new DateTime(2024, 6, 7, 8, 9, 10).ToString());
 
             var constants = logic.GetConstant();
             Assert.Equal(new[] { (1L, "c", "299792458", "alice"), (2L, "g", "9.80665", "bob") },
                 constants.Select(c => (c.No, c.ConstantName, c.ConstantValue, c.CreateUser)));
             Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), constants[1].CreateDateTime);
-            Assert.Equal("alice", constants[1].UpdateUser);
+            Assert.Equal(("alice", new DateTime(2024, 6, 7, 8, 9, 10)), (constants[1].UpdateUser, constants[1].UpdateDateTime));
             Assert.Equal(1, logic.CountSameNameConstant("c"));
             Assert.Equal(0, logic.CountSameNameConstant("h"));
         }

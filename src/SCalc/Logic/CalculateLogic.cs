@@ -129,11 +129,11 @@ namespace SCalc.Logic
 
                             if (Complex.Imaginary > 0)
                             {
-                                expression = Complex.Real.ToString() + "+" + Complex.Imaginary.ToString() + "i";
+                                expression = Complex.Real.ToString() + "+" + Complex.Imaginary.ToString() + "*System.Numerics.Complex.ImaginaryOne";
                             }
                             else
                             {
-                                expression = Complex.Real.ToString() + "-" + Complex.Imaginary.ToString() + "i";
+                                expression = Complex.Real.ToString() + "-" + Math.Abs(Complex.Imaginary).ToString() + "*System.Numerics.Complex.ImaginaryOne";
                             }
                         }
 
@@ -209,11 +209,19 @@ namespace SCalc.Logic
 
         public static double nCr(int n, int r)
         {
+            if (r > n)
+            {
+                return 0;
+            }
             return Factorial(n) / (Factorial(r) * Factorial(n - r));
         }
 
         public static double nPr(int n, int r)
         {
+            if (r > n)
+            {
+                return 0;
+            }
             return Factorial(n) / Factorial(n - r);
         }
 
@@ -228,7 +236,7 @@ namespace SCalc.Logic
 
                 if (openIndex != -1)
                 {
-                    int start = result.LastIndexOfAny(new char[] { ' ', '(', ')' }, openIndex - 1) + 1;
+                    int start = result.Substring(0, openIndex).LastIndexOfAny(new char[] { ' ', '(', ')' }) + 1;
                     string subExpression = result.Substring(start, percentIndex - start + 1);
                     decimal subValue = Convert.ToDecimal(TransformExpression(subExpression.TrimEnd('%')))
                         / Convert.ToDecimal(100.0);
@@ -242,7 +250,7 @@ namespace SCalc.Logic
                 percentIndex = result.IndexOf("%");
             }
 
-            result = Regex.Replace(result, @"(([\w,\.]+\([^\)]+\)|\d+))\s*!", m =>
+            result = Regex.Replace(result, @"(([\w,\.]*\([^\)]+\)|\d+))\s*!", m =>
             {
                 int number;
                 if (!Int32.TryParse(m.Groups[1].Value, out number))

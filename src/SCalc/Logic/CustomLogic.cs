@@ -122,7 +122,7 @@ namespace SCalc.Logic
                     command.Parameters.Add(new SqliteParameter("@CreateUser", createUserName));
                     command.Parameters.Add(new SqliteParameter("@CreateDateTime", createDateTime));
                     command.Parameters.Add(new SqliteParameter("@UpdateUser", updateUserName));
-                    command.Parameters.Add(new SqliteParameter("@UpdateDateTime", DateTime.Now));
+                    command.Parameters.Add(new SqliteParameter("@UpdateDateTime", updateDateTime));
 
                     command.ExecuteNonQuery();
                 }

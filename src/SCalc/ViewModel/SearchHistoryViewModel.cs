@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 
 namespace SCalc.ViewModel
 {
-    public class SearchHistoryViewModel
+    public class SearchHistoryViewModel : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler? PropertyChanged;
         protected virtual void RaisePropertyChanged([CallerMemberName] string? propertyName = null)

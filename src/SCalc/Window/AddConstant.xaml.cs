@@ -371,7 +371,7 @@ namespace SCalc.Window
         {
             int cursorPosition = constantValueText.CaretIndex;
             constantValueText.Text = constantValueText.Text.Insert(cursorPosition, textToAdd);
-            if (textToAdd[textToAdd.Length - 1].ToString() == ")" || textToAdd[textToAdd.Length - 1].ToString() == "|")
+            if (textToAdd[textToAdd.Length - 1].ToString() == ")" || textToAdd[textToAdd.Length - 1].ToString() == "|" || textToAdd[textToAdd.Length - 1].ToString() == "]")
             {
                 constantValueText.CaretIndex = cursorPosition + textToAdd.Length - 1;
             }

@@ -89,6 +89,11 @@ public partial class SettingWindow : System.Windows.Window
                 logic.UpdateLanguage("english");
             }
         }
+        //キャンセル時は登録せずに画面に戻る
+        else if (result == MessageBoxResult.Cancel)
+        {
+            return;
+        }
         //日本語
         if (index == 0)
         {

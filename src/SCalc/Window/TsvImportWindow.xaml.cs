@@ -133,20 +133,27 @@ namespace SCalc.Window
                         string[] rowArray = row.Split("\t");
 
                         // Fields are read by their export position, and AddCheck stays false, so
-                        // every row starts unchecked. A row with fewer than six fields throws
-                        // IndexOutOfRangeException. A non-numeric flag or an unreadable date makes
-                        // int.Parse or DateTime.Parse throw. In either case the handler exits
-                        // before the new list is bound, so the grid keeps its previous
-                        // ItemsSource.
-                        insertCustomViewModel.FormulaName = rowArray[0];
-                        insertCustomViewModel.Formula = rowArray[1];
-                        insertCustomViewModel.Explanation = rowArray[2];
-                        insertCustomViewModel.DeleteFlg = int.Parse(rowArray[3]);
-                        insertCustomViewModel.CreateUser = rowArray[4];
-                        // DateTime.Parse uses the current culture, so it matches what
-                        // DateTime.ToString wrote on export only when both run under the same
-                        // culture.
-                        insertCustomViewModel.CreateDateTime = DateTime.Parse(rowArray[5]);
+                        // every row starts unchecked. A row with fewer than six fields, a
+                        // non-numeric flag or an unreadable date empties the grid and ends the
+                        // handler with a message.
+                        try
+                        {
+                            insertCustomViewModel.FormulaName = rowArray[0];
+                            insertCustomViewModel.Formula = rowArray[1];
+                            insertCustomViewModel.Explanation = rowArray[2];
+                            insertCustomViewModel.DeleteFlg = int.Parse(rowArray[3]);
+                            insertCustomViewModel.CreateUser = rowArray[4];
+                            // DateTime.Parse uses the current culture, so it matches what
+                            // DateTime.ToString wrote on export only when both run under the same
+                            // culture.
+                            insertCustomViewModel.CreateDateTime = DateTime.Parse(rowArray[5]);
+                        }
+                        catch (Exception)
+                        {
+                            this.InsertCustomGrid.ItemsSource = null;
+                            MessageBox.Show(language == "english" ? "The file could not be read." : "ファイルを読み込めませんでした。");
+                            return;
+                        }
 
                         // リストに1行分の情報を挿入
                         insertCustomViewModelList.Add(insertCustomViewModel);
@@ -189,13 +196,22 @@ namespace SCalc.Window
                         // 分割した行をタブごとに分割して配列に格納
                         string[] rowArray = row.Split("\t");
 
-                        // Constant rows need at least five fields; short or malformed rows throw
-                        // in the same way as in the custom branch.
-                        insertConstantViewModel.ConstantName = rowArray[0];
-                        insertConstantViewModel.ConstantValue = rowArray[1];
-                        insertConstantViewModel.DeleteFlg = int.Parse(rowArray[2]);
-                        insertConstantViewModel.CreateUser = rowArray[3];
-                        insertConstantViewModel.CreateDateTime = DateTime.Parse(rowArray[4]);
+                        // Constant rows need at least five fields; short or malformed rows are
+                        // refused in the same way as in the custom branch.
+                        try
+                        {
+                            insertConstantViewModel.ConstantName = rowArray[0];
+                            insertConstantViewModel.ConstantValue = rowArray[1];
+                            insertConstantViewModel.DeleteFlg = int.Parse(rowArray[2]);
+                            insertConstantViewModel.CreateUser = rowArray[3];
+                            insertConstantViewModel.CreateDateTime = DateTime.Parse(rowArray[4]);
+                        }
+                        catch (Exception)
+                        {
+                            this.InsertConstantGrid.ItemsSource = null;
+                            MessageBox.Show(language == "english" ? "The file could not be read." : "ファイルを読み込めませんでした。");
+                            return;
+                        }
 
                         // リストに1行分の情報を挿入
                         insertConstantViewModelList.Add(insertConstantViewModel);
