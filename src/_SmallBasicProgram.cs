@@ -62,7 +62,7 @@ internal sealed class _SmallBasicProgram {
     TextWindow.WriteLine("(C)" + year + " - Alex Sample & Sample Studio");
     while (true) {
       rawcommand = nullcommand;
-      if (((Primitive)command == "clear")) {
+      if (command == "clear") {
         donothing();
       }
       else {
@@ -78,7 +78,7 @@ internal sealed class _SmallBasicProgram {
       TextWindow.ForegroundColor = "White";
       Program.Delay(20);
       command = Text.ConvertToLowerCase(rawcommand);
-      if (((Primitive)command == "quit")) {
+      if (command == "quit") {
         TextWindow.ForegroundColor = "DarkYellow";
         Program.Delay(20);
         TextWindow.Write("Are you sure you want to quit [Y/N]? ");
@@ -87,7 +87,7 @@ internal sealed class _SmallBasicProgram {
         while (true) {
           rawquitkey = TextWindow.ReadKey();
           quitkey = Text.ConvertToLowerCase(rawquitkey);
-          if (((Primitive)quitkey == "y")) {
+          if (quitkey == "y") {
             TextWindow.WriteLine("Y");
             TextWindow.ForegroundColor = "Red";
             Program.Delay(20);
@@ -100,7 +100,7 @@ internal sealed class _SmallBasicProgram {
             return;
           }
           else {
-            if (((Primitive)quitkey == "n")) {
+            if (quitkey == "n") {
               TextWindow.WriteLine("N");
               TextWindow.ForegroundColor = "White";
               Program.Delay(20);
@@ -109,22 +109,22 @@ internal sealed class _SmallBasicProgram {
           }
         }
       }
-      else if ((((Primitive)command == "help") || ((Primitive)command == "?"))) {
+      else if ((command == "help") || (command == "?")) {
         TextWindow.ForegroundColor = "Green";
         Program.Delay(20);
         TextWindow.WriteLine("Installed commands:");
         TextWindow.ForegroundColor = "DarkGreen";
         Program.Delay(20);
         comnum = 1;
-        while (((Primitive)comnum <= Primitive.GetArrayValue(comdb, 0))) {
+        while (comnum <= Primitive.GetArrayValue(comdb, 0)) {
           TextWindow.Write("   " + Primitive.GetArrayValue(comdb, comnum));
-          comnum = (Primitive)comnum + 1;
+          comnum = comnum + 1;
         }
         TextWindow.ForegroundColor = "White";
         Program.Delay(20);
         SPTextWindow.ReturnLine();
       }
-      else if (((Primitive)command == "add")) {
+      else if (command == "add") {
         TextWindow.ForegroundColor = "DarkYellow";
         Program.Delay(20);
         TextWindow.Write("How many numbers? ");
@@ -133,7 +133,7 @@ internal sealed class _SmallBasicProgram {
         numcount = TextWindow.ReadNumber();
         TextWindow.ForegroundColor = "White";
         Program.Delay(20);
-        if (((Primitive)numcount < 2)) {
+        if (numcount < 2) {
           TextWindow.ForegroundColor = "Red";
           Program.Delay(20);
           TextWindow.WriteLine("Error! Invalid number count (<2).");
@@ -142,29 +142,29 @@ internal sealed class _SmallBasicProgram {
         }
         else {
           numindex = 1;
-          while (((Primitive)numindex <= numcount)) {
+          while (numindex <= numcount) {
             TextWindow.ForegroundColor = "DarkGreen";
             Program.Delay(20);
             TextWindow.Write("Enter # " + numindex + " of " + numcount + ": ");
             TextWindow.ForegroundColor = "Green";
             Program.Delay(20);
             numlist = Primitive.SetArrayValue(TextWindow.ReadNumber(), numlist, numindex);
-            numindex = (Primitive)numindex + 1;
+            numindex = numindex + 1;
           }
           TextWindow.ForegroundColor = "White";
           Program.Delay(20);
-          output = (Primitive)0;
+          output = 0;
           numindex = 1;
-          while (((Primitive)numindex <= numcount)) {
-            output = (Primitive)output + Primitive.GetArrayValue(numlist, numindex);
-            numindex = (Primitive)numindex + 1;
+          while (numindex <= numcount) {
+            output = output + Primitive.GetArrayValue(numlist, numindex);
+            numindex = numindex + 1;
           }
           TextWindow.WriteLine("");
           TextWindow.Write(Primitive.GetArrayValue(numlist, 1));
           numindex = 2;
-          while (((Primitive)numindex <= numcount)) {
+          while (numindex <= numcount) {
             TextWindow.Write(" + " + Primitive.GetArrayValue(numlist, numindex));
-            numindex = (Primitive)numindex + 1;
+            numindex = numindex + 1;
           }
           SPTextWindow.ReturnLine();
           TextWindow.ForegroundColor = "White";
@@ -176,7 +176,7 @@ internal sealed class _SmallBasicProgram {
           Program.Delay(20);
         }
       }
-      else if (((Primitive)command == "sub")) {
+      else if (command == "sub") {
         TextWindow.ForegroundColor = "DarkYellow";
         Program.Delay(20);
         TextWindow.Write("How many numbers? ");
@@ -185,7 +185,7 @@ internal sealed class _SmallBasicProgram {
         numcount = TextWindow.ReadNumber();
         TextWindow.ForegroundColor = "White";
         Program.Delay(20);
-        if (((Primitive)numcount < 2)) {
+        if (numcount < 2) {
           TextWindow.ForegroundColor = "Red";
           Program.Delay(20);
           TextWindow.WriteLine("Error! Invalid number count (<2).");
@@ -194,29 +194,29 @@ internal sealed class _SmallBasicProgram {
         }
         else {
           numindex = 1;
-          while (((Primitive)numindex <= numcount)) {
+          while (numindex <= numcount) {
             TextWindow.ForegroundColor = "DarkGreen";
             Program.Delay(20);
             TextWindow.Write("Enter # " + numindex + " of " + numcount + ": ");
             TextWindow.ForegroundColor = "Green";
             Program.Delay(20);
             numlist = Primitive.SetArrayValue(TextWindow.ReadNumber(), numlist, numindex);
-            numindex = (Primitive)numindex + 1;
+            numindex = numindex + 1;
           }
           TextWindow.ForegroundColor = "White";
           Program.Delay(20);
           output = Primitive.GetArrayValue(numlist, 1);
           numindex = 2;
-          while (((Primitive)numindex <= numcount)) {
-            output = (Primitive)output - Primitive.GetArrayValue(numlist, numindex);
-            numindex = (Primitive)numindex + 1;
+          while (numindex <= numcount) {
+            output = output - Primitive.GetArrayValue(numlist, numindex);
+            numindex = numindex + 1;
           }
           TextWindow.WriteLine("");
           TextWindow.Write(Primitive.GetArrayValue(numlist, 1));
           numindex = 2;
-          while (((Primitive)numindex <= numcount)) {
+          while (numindex <= numcount) {
             TextWindow.Write(" - " + Primitive.GetArrayValue(numlist, numindex));
-            numindex = (Primitive)numindex + 1;
+            numindex = numindex + 1;
           }
           SPTextWindow.ReturnLine();
           TextWindow.ForegroundColor = "White";
@@ -228,7 +228,7 @@ internal sealed class _SmallBasicProgram {
           Program.Delay(20);
         }
       }
-      else if (((Primitive)command == "mult")) {
+      else if (command == "mult") {
         TextWindow.ForegroundColor = "DarkYellow";
         Program.Delay(20);
         TextWindow.Write("How many numbers? ");
@@ -237,7 +237,7 @@ internal sealed class _SmallBasicProgram {
         numcount = TextWindow.ReadNumber();
         TextWindow.ForegroundColor = "White";
         Program.Delay(20);
-        if (((Primitive)numcount < 2)) {
+        if (numcount < 2) {
           TextWindow.ForegroundColor = "Red";
           Program.Delay(20);
           TextWindow.WriteLine("Error! Invalid number count (<2).");
@@ -246,29 +246,29 @@ internal sealed class _SmallBasicProgram {
         }
         else {
           numindex = 1;
-          while (((Primitive)numindex <= numcount)) {
+          while (numindex <= numcount) {
             TextWindow.ForegroundColor = "DarkGreen";
             Program.Delay(20);
             TextWindow.Write("Enter # " + numindex + " of " + numcount + ": ");
             TextWindow.ForegroundColor = "Green";
             Program.Delay(20);
             numlist = Primitive.SetArrayValue(TextWindow.ReadNumber(), numlist, numindex);
-            numindex = (Primitive)numindex + 1;
+            numindex = numindex + 1;
           }
           TextWindow.ForegroundColor = "White";
           Program.Delay(20);
           output = Primitive.GetArrayValue(numlist, 1);
           numindex = 2;
-          while (((Primitive)numindex <= numcount)) {
-            output = (Primitive)output * Primitive.GetArrayValue(numlist, numindex);
-            numindex = (Primitive)numindex + 1;
+          while (numindex <= numcount) {
+            output = output * Primitive.GetArrayValue(numlist, numindex);
+            numindex = numindex + 1;
           }
           TextWindow.WriteLine("");
           TextWindow.Write(Primitive.GetArrayValue(numlist, 1));
           numindex = 2;
-          while (((Primitive)numindex <= numcount)) {
+          while (numindex <= numcount) {
             TextWindow.Write(" * " + Primitive.GetArrayValue(numlist, numindex));
-            numindex = (Primitive)numindex + 1;
+            numindex = numindex + 1;
           }
           SPTextWindow.ReturnLine();
           TextWindow.ForegroundColor = "White";
@@ -280,7 +280,7 @@ internal sealed class _SmallBasicProgram {
           Program.Delay(20);
         }
       }
-      else if (((Primitive)command == "div")) {
+      else if (command == "div") {
         TextWindow.ForegroundColor = "DarkYellow";
         Program.Delay(20);
         TextWindow.Write("How many numbers? ");
@@ -289,7 +289,7 @@ internal sealed class _SmallBasicProgram {
         numcount = TextWindow.ReadNumber();
         TextWindow.ForegroundColor = "White";
         Program.Delay(20);
-        if (((Primitive)numcount < 2)) {
+        if (numcount < 2) {
           TextWindow.ForegroundColor = "Red";
           Program.Delay(20);
           TextWindow.WriteLine("Error! Invalid number count (<2).");
@@ -298,29 +298,29 @@ internal sealed class _SmallBasicProgram {
         }
         else {
           numindex = 1;
-          while (((Primitive)numindex <= numcount)) {
+          while (numindex <= numcount) {
             TextWindow.ForegroundColor = "DarkGreen";
             Program.Delay(20);
             TextWindow.Write("Enter # " + numindex + " of " + numcount + ": ");
             TextWindow.ForegroundColor = "Green";
             Program.Delay(20);
             numlist = Primitive.SetArrayValue(TextWindow.ReadNumber(), numlist, numindex);
-            numindex = (Primitive)numindex + 1;
+            numindex = numindex + 1;
           }
           TextWindow.ForegroundColor = "White";
           Program.Delay(20);
           output = Primitive.GetArrayValue(numlist, 1);
           numindex = 2;
-          while (((Primitive)numindex <= numcount)) {
-            output = (Primitive)output / Primitive.GetArrayValue(numlist, numindex);
-            numindex = (Primitive)numindex + 1;
+          while (numindex <= numcount) {
+            output = output / Primitive.GetArrayValue(numlist, numindex);
+            numindex = numindex + 1;
           }
           TextWindow.WriteLine("");
           TextWindow.Write(Primitive.GetArrayValue(numlist, 1));
           numindex = 2;
-          while (((Primitive)numindex <= numcount)) {
+          while (numindex <= numcount) {
             TextWindow.Write(" / " + Primitive.GetArrayValue(numlist, numindex));
-            numindex = (Primitive)numindex + 1;
+            numindex = numindex + 1;
           }
           SPTextWindow.ReturnLine();
           TextWindow.ForegroundColor = "White";
@@ -332,10 +332,10 @@ internal sealed class _SmallBasicProgram {
           Program.Delay(20);
         }
       }
-      else if (((Primitive)command == "clear")) {
+      else if (command == "clear") {
         TextWindow.Clear();
       }
-      else if (((Primitive)command == "about")) {
+      else if (command == "about") {
         TextWindow.ForegroundColor = "Black";
         TextWindow.BackgroundColor = "White";
         Program.Delay(20);
@@ -357,7 +357,7 @@ internal sealed class _SmallBasicProgram {
       else {
         TextWindow.ForegroundColor = "Red";
         Program.Delay(20);
-        if ((((Primitive)command == nullcommand) || ((Primitive)command == ""))) {
+        if ((command == nullcommand) || (command == "")) {
           TextWindow.WriteLine("Error! No command specified.");
         }
         else {
