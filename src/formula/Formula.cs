@@ -451,7 +451,7 @@ namespace formula {
 			}
 			else if (lpnew.type == OP_RIGHT_PAREN) {
 				// ) , 引き渡し
-				lpnew.type = 0;
+				lpnew.type = TOKEN_ERROR;
 				// With the type cleared first, an empty stack leaves no OP_LEFT_PAREN in lpnew, so
 				// the check below reports a ')' without a '('. Entries above the '(' go to the
 				// queue and the '(' is dropped.
@@ -853,7 +853,7 @@ namespace formula {
 			// Takes no operand, so "2*PI" queues 2 PI * and gives about 6.283.
 			RpnValue xrslt = new RpnValue();
 			xrslt.type = NUMERIC_VALUE;
-			xrslt.value = 3.141592653589793;  // PI
+			xrslt.value = Math.PI;
 			rpnValueStack.Push(xrslt);
 			return true;
 		}
