@@ -44,7 +44,7 @@ namespace SCalc
             if (settingLogic.GetLanguage() == "")
             {
                 SettingWindow settingWindow = new SettingWindow();
-                settingWindow.Closed += SettingWindow_Close; ;
+                settingWindow.Closed += SettingWindow_Close;
                 Hide();
                 settingWindow.ShowDialog();
             }
@@ -60,7 +60,7 @@ namespace SCalc
             if (settingLogic.GetRoundingMethod() == "")
             {
                 RoundMethodSettingWindow roundSettingWindow = new RoundMethodSettingWindow();
-                roundSettingWindow.Closed += RoundMethodSettingWindow_Close; ;
+                roundSettingWindow.Closed += RoundMethodSettingWindow_Close;
                 Hide();
                 roundSettingWindow.ShowDialog();
             }
@@ -68,7 +68,7 @@ namespace SCalc
             if (settingLogic.getDigitCount() == "")
             {
                 DigitsOfRandomNumberWindow digitsOfRandomNumberWindow = new DigitsOfRandomNumberWindow();
-                digitsOfRandomNumberWindow.Closed += DigitsOfRandomNumberWindow_Close; ;
+                digitsOfRandomNumberWindow.Closed += DigitsOfRandomNumberWindow_Close;
                 Hide();
                 digitsOfRandomNumberWindow.ShowDialog();
             }
@@ -569,7 +569,7 @@ namespace SCalc
                                     result = number2.Trim(' ', '+');
 
                                 }
-                                else if (number2.ToString() == "-1i")
+                                else if (number2 == "-1i")
                                 {
                                     result = "-1i";
                                 }
@@ -677,32 +677,31 @@ namespace SCalc
                             number2 = Math.Round(Convert.ToDouble(match.Groups[2].Value), 2).ToString();
                         }
                     }
-                    number1.ToString();
-                    number1 = (Convert.ToDecimal(number1)) * (Convert.ToDecimal(Math.Pow(Convert.ToDouble(10), Convert.ToDouble(num))));
+                    number1 = number1 * (Convert.ToDecimal(Math.Pow(10, Convert.ToDouble(num))));
                     if (method == "0")
                     {
-                        number1 = Math.Round(Convert.ToDecimal(number1), 0, MidpointRounding.ToEven);
+                        number1 = Math.Round(number1, 0, MidpointRounding.ToEven);
                     }
                     else if (method == "1")
                     {
-                        number1 = Math.Ceiling(Convert.ToDecimal(number1));
+                        number1 = Math.Ceiling(number1);
                     }
                     else 
                     {
-                        number1 = Math.Floor(Convert.ToDecimal(number1));
+                        number1 = Math.Floor(number1);
                     }
-                    number1 = Convert.ToDecimal(number1) / (Convert.ToDecimal(Math.Pow(Convert.ToInt32(10), Convert.ToInt32(num))));
+                    number1 = number1 / (Convert.ToDecimal(Math.Pow(10, Convert.ToInt32(num))));
                     if (number1 != 0 && number2 == "")
                     {
                         answerText.Text = number1.ToString();
                     }
                     else if (number1 == 0 && number2 != "")
                     {
-                        answerText.Text = number2.ToString() + "i";
+                        answerText.Text = number2 + "i";
                     }
                     else if (number1 != 0 && number2 != "")
                     {
-                        answerText.Text = number1.ToString() + number2.ToString() + "i";
+                        answerText.Text = number1.ToString() + number2 + "i";
                     }
                     else
                     {
@@ -720,7 +719,7 @@ namespace SCalc
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -2720,7 +2719,7 @@ namespace SCalc
                                         //number2のみ
                                         result = number2.Trim(' ', '+');
                                     }
-                                    else if (number2.ToString() == "-1i")
+                                    else if (number2 == "-1i")
                                     {
                                         result = "-i";
 
@@ -2820,32 +2819,31 @@ namespace SCalc
                             number1 = Convert.ToDecimal(match.Groups[1].Value);
                             number2 = match.Groups[2].Value;
                         }
-                        number1.ToString();
-                        number1 = Convert.ToDecimal(number1) * (Convert.ToDecimal(Math.Pow(Convert.ToDouble(10), Convert.ToDouble(num))));
+                        number1 = number1 * (Convert.ToDecimal(Math.Pow(10, Convert.ToDouble(num))));
                         if (method == "0")
                         {
-                            number1 = Math.Round(Convert.ToDecimal(number1), 0, MidpointRounding.ToEven);
+                            number1 = Math.Round(number1, 0, MidpointRounding.ToEven);
                         }
                         else if (method == "1")
                         {
-                            number1 = Math.Ceiling(Convert.ToDecimal(number1));
+                            number1 = Math.Ceiling(number1);
                         }
                         else
                         {
-                            number1 = Math.Floor(Convert.ToDecimal(number1));
+                            number1 = Math.Floor(number1);
                         }
-                        number1 = Convert.ToDecimal(number1) / (Convert.ToDecimal(Math.Pow(Convert.ToInt32(10), Convert.ToInt32(num))));
+                        number1 = number1 / (Convert.ToDecimal(Math.Pow(10, Convert.ToInt32(num))));
                         if (number1 != 0 && number2 == "")
                         {
                             answerText.Text = number1.ToString();
                         }
                         else if (number1 == 0 && number2 != "")
                         {
-                            answerText.Text = number2.ToString() + "i";
+                            answerText.Text = number2 + "i";
                         }
                         else if (number1 != 0 && number2 != "")
                         {
-                            answerText.Text = number1.ToString() + number2.ToString() + "i";
+                            answerText.Text = number1.ToString() + number2 + "i";
                         }
                         else
                         {
@@ -2863,7 +2861,7 @@ namespace SCalc
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message.ToString());
+                    MessageBox.Show(ex.Message);
                 }
             }
             else
