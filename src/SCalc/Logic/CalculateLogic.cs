@@ -108,7 +108,7 @@ namespace SCalc.Logic
                     {
                         Complex = await CSharpScript.EvaluateAsync<Complex>(expression, option);
 
-                        Complex = new Complex((double)Complex.Real + realSumToDouble, imaginarySum + (double)Complex.Imaginary);
+                        Complex = new Complex(Complex.Real + realSumToDouble, imaginarySum + Complex.Imaginary);
 
                     }
 
@@ -144,13 +144,13 @@ namespace SCalc.Logic
 
                 }
 
-                Complex finalComplex = new Complex((double)Complex.Real + realSumToDouble, Math.Round(Convert.ToDouble(Complex.Imaginary.ToString()), 2));
+                Complex finalComplex = new Complex(Complex.Real + realSumToDouble, Math.Round(Complex.Imaginary, 2));
 
 
-                string result = $"{finalComplex.Real} {(finalComplex.Imaginary < 0 ? "-" : "+")} {Math.Abs(Math.Round(Convert.ToDouble(finalComplex.Imaginary.ToString()), 2))}i";
+                string result = $"{finalComplex.Real} {(finalComplex.Imaginary < 0 ? "-" : "+")} {Math.Abs(Math.Round(finalComplex.Imaginary, 2))}i";
                 if (finalComplex.Real == 0)
                 {
-                    result = $"{Math.Round(Convert.ToDouble(finalComplex.Imaginary.ToString()), 2)}i";
+                    result = $"{Math.Round(finalComplex.Imaginary, 2)}i";
                 }
 
                 if (finalComplex.Imaginary == 0)
@@ -163,7 +163,7 @@ namespace SCalc.Logic
             }
             catch (Exception e)
             {
-                MessageBox.Show(e.Message.ToString());
+                MessageBox.Show(e.Message);
                 return "";
 
 
@@ -239,7 +239,7 @@ namespace SCalc.Logic
                     int start = result.Substring(0, openIndex).LastIndexOfAny(new char[] { ' ', '(', ')' }) + 1;
                     string subExpression = result.Substring(start, percentIndex - start + 1);
                     decimal subValue = Convert.ToDecimal(TransformExpression(subExpression.TrimEnd('%')))
-                        / Convert.ToDecimal(100.0);
+                        / 100;
                     result = result.Remove(start, percentIndex - start + 1).Insert(start, subValue.ToString());
                 }
                 else
@@ -264,7 +264,7 @@ namespace SCalc.Logic
             foreach (Match match in Regex.Matches(result, @"\|([^\|]+)\|"))
             {
                 string expression = match.Groups[1].Value;
-                string evaluatedExpression = Evaluate(expression).Result.ToString();
+                string evaluatedExpression = Evaluate(expression).Result;
                 decimal numericValue = 0;
 
                 if (decimal.TryParse(evaluatedExpression, out numericValue))
@@ -320,8 +320,8 @@ namespace SCalc.Logic
                 string[] combinationParts = match.Value.Trim('C', '(', ')').Split(',');
                 int n = int.Parse(combinationParts[0]);
                 int r = int.Parse(combinationParts[1]);
-                double result1 = nCr(n, r);
-                result = result.Replace(match.Value, result1.ToString());
+                double combinations = nCr(n, r);
+                result = result.Replace(match.Value, combinations.ToString());
             }
 
             foreach (Match match in Regex.Matches(result, @"P\(\d*,\d*\)"))
@@ -329,8 +329,8 @@ namespace SCalc.Logic
                 string[] combinationParts = match.Value.Trim('P', '(', ')').Split(',');
                 int n = int.Parse(combinationParts[0]);
                 int r = int.Parse(combinationParts[1]);
-                double result4 = nPr(n, r);
-                result = result.Replace(match.Value, result4.ToString());
+                double permutations = nPr(n, r);
+                result = result.Replace(match.Value, permutations.ToString());
             }
             if (result.Contains("√["))
             {
