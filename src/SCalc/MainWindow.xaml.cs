@@ -1151,7 +1151,7 @@ namespace SCalc
             inputDialog.Closed += inputDialog_Close;
             if (inputDialog.ShowDialog() == true)
             {
-                variable = inputDialog.InputText.ToString();
+                variable = inputDialog.InputText;
                 formulaText.Text = formulaText.Text.Insert(currentIndex, "【" + variable + "】");
 
             }
@@ -1607,8 +1607,8 @@ namespace SCalc
             //入力項目取得
             SettingLogic settingLogic = new SettingLogic();
             string currentLanguage = settingLogic.GetLanguage();
-            string formula = formulaText.Text.ToString();
-            string formulaName = formulaNameText.Text.ToString();
+            string formula = formulaText.Text;
+            string formulaName = formulaNameText.Text;
             if (formulaName == "")
             {
                 if (currentLanguage == "japanese")
@@ -1622,7 +1622,7 @@ namespace SCalc
                     return;
                 }
             }
-            string explanation = explanationText.Text.ToString();
+            string explanation = explanationText.Text;
 
             //同名関数の検出
             long customNo;
